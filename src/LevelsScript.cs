@@ -126,7 +126,7 @@ public class LevelsScript : MonoBehaviour {
         uiMgr.GetComponent<UIScript>().updateSumTotalText(currSumTotal);
 		uiMgr.GetComponent<UIScript>().updateNumOfTries(currNumOfTries);
 
-        animateMgr.GetComponent<AnimateScript>().flashImage(uiMgr.GetComponent<UIScript>().movesBackdrop, 1f, 0.05f);
+        animateMgr.GetComponent<AnimateScript>().flashImage(uiMgr.GetComponent<UIScript>().movesBackdrop, 1, 0.05f);
 
 
         forDebug = string.Empty;
@@ -392,7 +392,7 @@ public class LevelsScript : MonoBehaviour {
                 highlightButton.SetActive(true) ;
 
                 highlightButton.GetComponentInChildren<HighlightButton>().Init();
-                highlightButton.GetComponentInChildren<HighlightButton>().ShowButton();
+                highlightButton.GetComponentInChildren<HighlightButton>().ShowButton(0, true);
                
             }
         }

@@ -320,7 +320,7 @@ public class AnimateScript : MonoBehaviour
         }
     }
 
-    public void showButton(GameObject thisButton, float initDelay)
+    public void showButton(GameObject thisButton, float initDelay = 0f)
     {      
         releaseButton(thisButton, thisButton.GetComponent<ButtonScript>().defaultTopImageY, 0.2f);
     }

@@ -531,7 +531,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         }
 			
 // functional buttons
-		if(gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.acceptinginput
+		if(gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.playinglevel
 			&& myType == ButtonType.operation)
 		{
             if (playerMgr.GetComponent<PlayerScript>().currLevel == 5 && levelMgr.GetComponent<LevelsScript>().highlightButton.activeSelf)
@@ -569,7 +569,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 		}
 
         // restart level
-        else if (myType == ButtonType.clear && gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.acceptinginput)
+        else if (myType == ButtonType.clear && gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.playinglevel)
         {
             gameMgr.GetComponent<ManagerScript>().restartLevel();
 
@@ -609,7 +609,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
             if (playerMgr.GetComponent<PlayerScript>().numOfHints > 0)
             {
-                if (gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.acceptinginput)
+                if (gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.playinglevel)
                 {
                     levelMgr.GetComponent<LevelsScript>().showHint();
                 }

@@ -1,0 +1,187 @@
+// The host's input and screen: typed commands become the player's touches, keys and the scene's
+// button events; after each, game time runs on and what a player would see is printed.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    /// Loads scene 0 as the phone does at launch, with the given PlayerPrefs file and phone language.
+    public static void Start(string prefsPath, SystemLanguage language, Action<string> output)
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        PlayerPrefs.FilePath = prefsPath;
+        Engine.Output = output;
+        Engine.Reset();
+        Application.systemLanguage = language;
+        Scenes.Register();
+        Engine.Boot();
+        Engine.Run(4f);
+    }
+
+    public static ManagerScript Manager => Find<ManagerScript>("GameController");
+
+    public static T Find<T>(string objectName)
+    {
+        GameObject go = GameObject.Find(objectName);
+        return go == null ? default(T) : go.GetComponent<T>();
+    }
+
+    /// Runs one command; returns an error to show, or null.
+    public static string Do(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return null;
+        float seconds = 1f;
+        switch (w[0].ToLowerInvariant())
+        {
+            case "tap":
+                Press(int.Parse(w[1]), true);
+                Engine.Step();
+                Press(int.Parse(w[1]), false);
+                break;
+            case "hold":
+                Press(int.Parse(w[1]), true);
+                Engine.Run(float.Parse(w[2], CultureInfo.InvariantCulture));
+                Press(int.Parse(w[1]), false);
+                break;
+            case "send":
+                GameObject target = GameObject.Find(w[1]);
+                if (target == null) return "no active object named " + w[1];
+                target.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                break;
+            case "key":
+                if (!Enum.TryParse(w[1], true, out KeyCode key)) return "unknown key " + w[1];
+                Input.PressKey(key);
+                break;
+            case "touches":
+                Input.Touch(int.Parse(w[1]));
+                break;
+            case "tilt":
+                Input.acceleration = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), 0f, 0f);
+                break;
+            case "cover":
+            case "uncover":
+                foreach (SolarScript solar in Components<SolarScript>())
+                    Engine.Guard(() => { if (w[0] == "cover") solar.OnPointerEnter(new PointerEventData(null)); else solar.OnPointerExit(new PointerEventData(null)); });
+                break;
+            case "wait":
+                seconds = float.Parse(w[1], CultureInfo.InvariantCulture);
+                break;
+            case "show":
+                seconds = 0f;
+                break;
+            case "quit":
+                Application.Quit();
+                return null;
+            default:
+                return "unknown command: " + w[0];
+        }
+        if (seconds > 0f) Engine.Run(seconds);
+        return null;
+    }
+
+    /// A finger on calculator button N: pointer down, or up.
+    static void Press(int n, bool down)
+    {
+        ManagerScript mgr = Manager;
+        if (mgr == null || n < 0 || n >= mgr.allButtons.Length) return;
+        foreach (Component c in mgr.allButtons[n].GetComponents<Component>())
+        {
+            if (down && c is IPointerDownHandler d) Engine.Guard(() => d.OnPointerDown(new PointerEventData(null)));
+            if (!down && c is IPointerUpHandler u) Engine.Guard(() => u.OnPointerUp(new PointerEventData(null)));
+        }
+    }
+
+    static IEnumerable<T> Components<T>() => Engine.AllObjects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToList();
+
+    static bool Under(GameObject go, string name)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject.name == name) return true;
+        return false;
+    }
+
+    /// Hidden when faded out, inactive, or inside a panel that has slid off the screen.
+    static bool Visible(Graphic g)
+    {
+        if (!g.gameObject.activeInHierarchy || !g.enabled || g.color.a < 0.01f) return false;
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (t is RectTransform rt && t.localPosition.y <= -rt.rect.height / 2) return false;
+        return true;
+    }
+
+    static bool OnScreen(GameObject panel) => panel != null && panel.activeInHierarchy && panel.transform.localPosition.y > -((RectTransform)panel.transform).rect.height / 2;
+
+    /// What a player sees: every visible text by object name, the sprites shown, the panels, the buttons.
+    public static string Screen()
+    {
+        StringBuilder sb = new StringBuilder();
+        sb.AppendLine("---- " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s ----");
+        foreach (TMP_Text t in Components<TMP_Text>())
+            if (!Under(t.gameObject, "buttonsPanel") && t.text.Length > 0 && Visible(t))
+                sb.AppendLine("  " + t.gameObject.name + ": " + t.text);
+
+        ManagerScript mgr = Manager;
+        if (mgr != null && mgr.gameObject.activeInHierarchy && GameObject.Find("buttonsPanel") != null)
+        {
+            sb.Append("buttons:");
+            for (int c = 0; c < Scenes.Cells.Length; c++)
+                sb.Append((c % 3 == 0 && c > 0 ? " |" : "") + " " + Scenes.Cells[c] + "[" + Label(mgr.allButtons[Scenes.Cells[c]].GetComponent<ButtonScript>()) + "]");
+            sb.AppendLine();
+            List<string> lit = new List<string>();
+            Image[] cells = Find<HighlightButton>("HighlightButton")?.childImages ?? new Image[0];
+            for (int c = 0; c * 2 < cells.Length; c++)
+                if (cells[c * 2].color.a > 0.01f && GameObject.Find("HighlightButton") != null) lit.Add("button " + Scenes.Cells[c]);
+            if (lit.Count > 0) sb.AppendLine("highlight: " + string.Join(", ", lit));
+        }
+
+        List<string> images = new List<string>();
+        foreach (Image img in Components<Image>())
+            if (img.sprite != null && Visible(img) && !Under(img.gameObject, "buttonsPanel")) images.Add(img.gameObject.name + "=" + img.sprite.name);
+        if (images.Count > 0) sb.AppendLine("images: " + string.Join(", ", images));
+
+        List<string> panels = new List<string>();
+        if (mgr != null && mgr.isSettingsShowing) panels.Add("settings");
+        foreach (string p in new[] { "ratemePanel", "dailyhintPanel", "iapPanel", "tutorialPanel" })
+        {
+            GameObject panel = GameObject.Find(p);
+            if (p == "tutorialPanel" ? panel != null : OnScreen(panel)) panels.Add(p);
+        }
+        if (panels.Count > 0) sb.AppendLine("panels: " + string.Join(", ", panels));
+
+        GameObject finale = GameObject.Find("FinaleManager");
+        if (finale != null && GameObject.Find("controlRoom") != null)
+        {
+            List<string> shown = new List<string>();
+            foreach (GameObject go in Engine.AllObjects)
+                if (go != finale && go.activeInHierarchy && Under(go, "FinaleManager"))
+                {
+                    string extra = go.GetComponent<Slider>() is Slider s ? " " + (int)(s.value * 100) + "%"
+                        : go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.sprite != null ? " (" + r.sprite.name + ")" : "";
+                    shown.Add(go.name + extra);
+                }
+            sb.AppendLine("finale: " + string.Join(", ", shown));
+        }
+        return sb.ToString();
+    }
+
+    static string Label(ButtonScript b)
+    {
+        if (b.topImage.transform.localPosition.y < b.defaultTopImageY - b.depressValue / 2) return " ";
+        List<string> parts = new List<string>();
+        if (b.myDisplayText.color.a > 0.01f && b.myDisplayText.text.Length > 0) parts.Add(b.myDisplayText.text);
+        if (b.settingsImage.color.a > 0.01f) parts.Add("SETTINGS");
+        if (b.myHintTitle.color.a > 0.01f) parts.Add(b.myHintTitle.text);
+        if (b.myHintText.color.a > 0.01f) parts.Add(b.myHintText.text);
+        if (b.myLangImage.color.a > 0.01f && b.myLangImage.sprite != null) parts.Add(b.myLangImage.sprite.name);
+        if (b.myHint.text.Length > 0) parts.Add("hint " + b.myHint.text);
+        if (b.isSuspended) parts.Add("(off)");
+        return string.Join(" ", parts);
+    }
+}
