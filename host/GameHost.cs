@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -12,6 +14,9 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
+    /// The scene's isDebug boxes (ManagerScript, PlayerScript), ticked for a debug build.
+    public static bool DebugBuild;
+
     /// Loads scene 0 as the phone does at launch, with the given PlayerPrefs file and phone language.
     public static void Start(string prefsPath, SystemLanguage language, Action<string> output)
     {
@@ -36,9 +41,9 @@ public static class GameHost
     /// Runs one command; returns an error to show, or null.
     public static string Do(string line)
     {
-        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] w = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
         if (w.Length == 0) return null;
-        float seconds = 1f;
+        float seconds = 1.5f;
         switch (w[0].ToLowerInvariant())
         {
             case "tap":
@@ -54,7 +59,8 @@ public static class GameHost
             case "send":
                 GameObject target = GameObject.Find(w[1]);
                 if (target == null) return "no active object named " + w[1];
-                target.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                string[] args = w.Skip(3).ToArray();
+                if (!SendWithArguments(target, w[2], args)) target.SendMessage(w[2], args.Length > 0 ? string.Join(" ", args) : null);
                 break;
             case "key":
                 if (!Enum.TryParse(w[1], true, out KeyCode key)) return "unknown key " + w[1];
@@ -85,6 +91,31 @@ public static class GameHost
         }
         if (seconds > 0f) Engine.Run(seconds);
         return null;
+    }
+
+    /// What a scene event does with its arguments: the method that takes that many (the rest optional),
+    /// objects given by name; else SendMessage with the words as one string.
+    static bool SendWithArguments(GameObject target, string method, string[] args)
+    {
+        foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+            foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                if (m.Name != method || args.Length == 0 || ps.Length < args.Length || (ps.Length > args.Length && !ps[args.Length].IsOptional)) continue;
+                object[] values = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++)
+                {
+                    if (i >= args.Length) { values[i] = ps[i].DefaultValue; continue; }
+                    Type t = ps[i].ParameterType;
+                    GameObject named = GameObject.Find(args[i]);
+                    values[i] = t == typeof(GameObject) ? named
+                        : typeof(Component).IsAssignableFrom(t) ? (named == null ? null : Array.Find(named.GetComponents<Component>(), t.IsInstanceOfType))
+                        : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+                }
+                Engine.Guard(() => m.Invoke(mb, values));
+                return true;
+            }
+        return false;
     }
 
     /// A finger on calculator button N: pointer down, or up.
@@ -141,6 +172,17 @@ public static class GameHost
             if (lit.Count > 0) sb.AppendLine("highlight: " + string.Join(", ", lit));
         }
 
+        UIScript ui = Find<UIScript>("UIManager");
+        if (ui != null)
+        {
+            int bottom = Array.FindIndex(ui.bottomPortalArrows, p => Visible(p.GetComponent<Image>()));
+            int top = Array.FindIndex(ui.topPortalArrows, p => Visible(p.GetComponent<Image>()));
+            if (bottom >= 0 || top >= 0) sb.AppendLine("portals: bottom " + bottom + ", top " + top);
+        }
+
+        GameObject glint = GameObject.Find("Glint");
+        if (glint != null && glint.transform.position.x != 0f) sb.AppendLine("glint: x " + glint.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
+
         List<string> images = new List<string>();
         foreach (Image img in Components<Image>())
             if (img.sprite != null && Visible(img) && !Under(img.gameObject, "buttonsPanel")) images.Add(img.gameObject.name + "=" + img.sprite.name);
@@ -160,9 +202,10 @@ public static class GameHost
         {
             List<string> shown = new List<string>();
             foreach (GameObject go in Engine.AllObjects)
-                if (go != finale && go.activeInHierarchy && Under(go, "FinaleManager"))
+                if (go != finale && go.activeInHierarchy && Under(go, "FinaleManager") && go.transform.localScale.x > 0.01f)
                 {
                     string extra = go.GetComponent<Slider>() is Slider s ? " " + (int)(s.value * 100) + "%"
+                        : go.GetComponent<Light>() is Light l ? " " + l.intensity.ToString("0.0", CultureInfo.InvariantCulture)
                         : go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.sprite != null ? " (" + r.sprite.name + ")" : "";
                     shown.Add(go.name + extra);
                 }
@@ -175,7 +218,7 @@ public static class GameHost
     {
         if (b.topImage.transform.localPosition.y < b.defaultTopImageY - b.depressValue / 2) return " ";
         List<string> parts = new List<string>();
-        if (b.myDisplayText.color.a > 0.01f && b.myDisplayText.text.Length > 0) parts.Add(b.myDisplayText.text);
+        if (b.myDisplayText.color.a > 0.01f && b.myDisplayText.text.Length > 0) parts.Add(b.myDisplayText.text.Replace("<sup>2</sup>", "²").Replace("<sup>3</sup>", "³"));
         if (b.settingsImage.color.a > 0.01f) parts.Add("SETTINGS");
         if (b.myHintTitle.color.a > 0.01f) parts.Add(b.myHintTitle.text);
         if (b.myHintText.color.a > 0.01f) parts.Add(b.myHintText.text);

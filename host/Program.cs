@@ -1,5 +1,6 @@
 // The start: loads scene 0 as the phone does, then plays the commands typed on standard input.
-// Settings: --prefs FILE (PlayerPrefs), --language NAME (the phone's language), --verbose (Debug.Log).
+// Settings: --prefs FILE (PlayerPrefs), --language NAME (the phone's language), --verbose (Debug.Log),
+// --debug (the scene's isDebug boxes ticked: debug keys and all levels open).
 using System;
 using UnityEngine;
 
@@ -14,6 +15,7 @@ public static class Program
             if (args[i] == "--prefs") prefs = args[++i];
             else if (args[i] == "--language") language = Enum.Parse<SystemLanguage>(args[++i], true);
             else if (args[i] == "--verbose") Engine.Verbose = true;
+            else if (args[i] == "--debug") GameHost.DebugBuild = true;
         }
 
         GameHost.Start(prefs, language, Console.WriteLine);

@@ -273,6 +273,7 @@ public static class Scenes
         soc.uiMgr = ui; soc.analyticsMgr = analytics;
         iaps.playerMgr = player; iaps.analyticsMgr = analytics;
         LoadSettings();
+        mgr.isDebug = ps.isDebug = GameHost.DebugBuild;
     }
 
     static HintButtonScript Strip(string name, GameObject parent, bool withText)
@@ -333,16 +334,17 @@ public static class Scenes
         }
         f.mapDots = new Transform[4];
         for (int i = 0; i < 4; i++) f.mapDots[i] = Obj("mapDot " + i, f.controlRoom).transform;
-        f.virusText = Obj("virusText UPLOADING VIRUS", f.controlRoom, null, false);
+
         f.sparks = Obj("sparks", f.controlRoom).transform;
         f.broom = Obj("broom", f.controlRoom).transform;
         f.lights = new[] { Add<Light>(Obj("light", f.controlRoom)) };
-        f.uploadingVirus = Obj("uploadingVirus", f.controlRoom);
+        f.uploadingVirus = Obj("uploadingVirus", root);
         Add<Slider>(Obj("upload bar", f.uploadingVirus));
-        f.finalScreen = Obj("finalScreen", f.controlRoom, null, false);
+        f.virusText = Obj("virusText UPLOADING VIRUS", f.uploadingVirus, null, false);
+        f.finalScreen = Obj("finalScreen", root, null, false);
         Add<AudioSource>(f.finalScreen);
         Add<SpriteRenderer>(Obj("finalScreen face", f.finalScreen)).sprite = new Sprite { name = "clicky smile" };
-        f.finalClicky = Obj("finalClicky", f.controlRoom, null, false);
+        f.finalClicky = Obj("finalClicky", root, null, false);
         f.blackOut = Obj("blackOut", root, null, false);
         Add<Canvas>(f.blackOut);
         f.blackFore = Img("blackFore", f.blackOut, 1f);

@@ -331,6 +331,7 @@ public class PlayerScript : MonoBehaviour {
 
     public void incrementLevel()
     {
+        if (levelMgr == null) { levelMgr = GameObject.FindGameObjectWithTag("LevelManager"); }
         currLevel++;
 
         if (highestLevel < currLevel)
