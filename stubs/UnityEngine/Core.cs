@@ -194,7 +194,7 @@ namespace UnityEngine
                 List<System.Reflection.MemberInfo> list = new List<System.Reflection.MemberInfo>();
                 foreach (var f in objectType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
                     if (!f.IsNotSerialized && (f.IsPublic || Attribute.IsDefined(f, typeof(SerializeField))) && !typeof(Object).IsAssignableFrom(f.FieldType)
-                        && f.DeclaringType.Assembly != typeof(Object).Assembly && !(f.FieldType.IsClass && f.FieldType.Assembly == typeof(Object).Assembly))
+                        && f.DeclaringType.Assembly != typeof(Object).Assembly && !(f.FieldType.Namespace ?? "").StartsWith("DG.", StringComparison.Ordinal))
                         list.Add(f);
                 return list;
             }
