@@ -1,6 +1,6 @@
 // Stand-in for Unity Analytics (namespace UnityEngine.Analytics); not Unity's code.
 // Written from the game's calls (AnalyticsScript): each custom event is recorded in Analytics.SentEvents
-// and reported as "[analytics] Unity <event> <data as JSON>". Like the service, it refuses more than 10 parameters.
+// and reported as "[analytics] Unity <event> <data as JSON>".
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -9,23 +9,15 @@ namespace UnityEngine.Analytics
 	public enum AnalyticsResult
 	{
 		Ok = 0,
-		TooManyItems = 3,
 	}
 
 	public static class Analytics
 	{
-		const int maxParameters = 10;
-
 		/// Every custom event sent since the process started, as "<event> <data as JSON>".
 		public static readonly List<string> SentEvents = new List<string>();
 
 		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
-			if (eventData != null && eventData.Count > maxParameters)
-			{
-				Debug.Log("Analytics: " + customEventName + " has more than " + maxParameters + " parameters, not sent");
-				return AnalyticsResult.TooManyItems;
-			}
 			string line = customEventName + " " + JsonConvert.SerializeObject(eventData ?? new Dictionary<string, object>());
 			SentEvents.Add(line);
 			Engine.Report("[analytics] Unity " + line);

@@ -27,7 +27,7 @@ namespace GooglePlayGames
 	{
 		public static bool DebugLogEnabled;
 
-		static PlayGamesPlatform instance;
+		internal static PlayGamesPlatform instance;   // a new one for each launch of the engine
 
 		readonly LocalPlayer player = new LocalPlayer();
 		readonly List<Achievement> achievements = new List<Achievement>();

@@ -56,6 +56,7 @@ namespace UnityEngine
             Random.Reset();
             Application.targetFrameRate = -1;
             SceneManager.sceneLoaded = null;
+            Social.Active = GooglePlayGames.PlayGamesPlatform.instance = null;
             PlayerPrefs.Load();
         }
 

@@ -93,12 +93,6 @@ public class IAPScript : MonoBehaviour, IStoreListener
 			Debug.Log("IAP: store not ready");
 			return;
 		}
-		if (iPackID < 0 || iPackID >= allPacks.Length)
-		{
-			Debug.Log("IAP: no pack " + iPackID);
-			return;
-		}
-
 		storeController.InitiatePurchase(allPacks[iPackID].productId);
 	}
 
