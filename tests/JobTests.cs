@@ -29,12 +29,6 @@ public class JobTests : IDisposable
     static string Sprite(Play p, string image) => p.Find<Image>(image).sprite.name;
     static readonly string Today = DateTime.Today.ToShortDateString(), Yesterday = DateTime.Today.AddDays(-1).ToShortDateString();
     static Dictionary<string, object> Saved(Play p) => JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(p.PrefsPath));
-    static Dictionary<string, object> OnLevel(int level, params (string, object)[] more)
-    {
-        var d = new Dictionary<string, object> { { "playerlevel", level }, { "playerhighestlevel", level }, { "playerhints", 3 }, { "hintbuttonpressed", 1 }, { "dailyhint", Today } };
-        foreach (var (k, v) in more) d[k] = v;
-        return d;
-    }
 
     [Fact]
     public void J1_Launch()
@@ -189,7 +183,7 @@ public class JobTests : IDisposable
     [Fact]
     public void J9_Hints()
     {
-        var firstTime = OnLevel(5, ("playerhints", 2));
+        var firstTime = Play.Progress(5, ("playerhints", 2));
         firstTime.Remove("hintbuttonpressed");
         Play p = new Play(firstTime);
         Assert.Contains("highlight: button 7", p.Screen);
@@ -209,7 +203,7 @@ public class JobTests : IDisposable
     [Fact]
     public void J10_DailyHint()
     {
-        var yesterday = OnLevel(5, ("dailyhint", Yesterday));
+        var yesterday = Play.Progress(5, ("dailyhint", Yesterday));
         Play p = new Play(yesterday);
         Assert.Equal("DAILY HINT", p.Text("Button 6 hint title"));
         p.Do("tap 6");
@@ -286,7 +280,7 @@ public class JobTests : IDisposable
         p.Do("tap 0", "tap 3", "tap 1", "wait 1");
         Saw(p, "[ads] banner removed");
 
-        p = new Play(OnLevel(3, ("boughtenoughtocancelad", 1)), debug: true);
+        p = new Play(Play.Progress(3, ("boughtenoughtocancelad", 1)), debug: true);
         p.Do("key N", "key N", "key N", "key N", "key N", "key N", "key N");
         Assert.Equal(0, p.Count("[ads] "));
     }
@@ -307,7 +301,7 @@ public class JobTests : IDisposable
         Saw(p, "[analytics] Unity rejectedRateMe");
         Assert.DoesNotContain("ratemePanel", p.Screen);
 
-        p = new Play(OnLevel(3, ("hasrated", 1)));
+        p = new Play(Play.Progress(3, ("hasrated", 1)));
         p.Do("tap 1", "tap 0", "tap 1", "wait 1");
         Assert.DoesNotContain("ratemePanel", p.Screen);
     }
@@ -359,7 +353,7 @@ public class JobTests : IDisposable
         Assert.Equal("englangGraySprite", p.Button(4).myLangImage.sprite.name);
         Assert.Equal(0, p.Pref("showenglish"));
 
-        p = new Play(OnLevel(6, ("showenglish", 0)), SystemLanguage.French);
+        p = new Play(Play.Progress(6, ("showenglish", 0)), SystemLanguage.French);
         Assert.Equal("NIVEAU: 6", p.Text("levelText"));
         Assert.Equal("COUPS:\n4", p.Text("numofTriesText"));
         Assert.Equal("French font", p.Find<TMP_Text>("levelText").font.name);
@@ -397,7 +391,7 @@ public class JobTests : IDisposable
         p.Do("tap 1", "tap 0");
         Saw(p, "[sound] win");
 
-        p = new Play(OnLevel(2, ("mutesound", 1)));
+        p = new Play(Play.Progress(2, ("mutesound", 1)));
         p.Do("tap 0", "tap 1", "tap 0");
         Assert.Equal(0, p.Count("[sound]"));
     }
@@ -442,7 +436,7 @@ public class JobTests : IDisposable
     [Fact]
     public void J23_DebugKeysAndReset()
     {
-        Play p = new Play(OnLevel(2, ("dailyhint", Yesterday)), debug: true);
+        Play p = new Play(Play.Progress(2, ("dailyhint", Yesterday)), debug: true);
         p.Do("key N");
         Assert.Equal("LEVEL: 3", p.Text("levelText"));
         p.Do("touches 3", "touches 0");

@@ -22,11 +22,17 @@ public sealed class Play
         GameHost.Start(PrefsPath, language, null);
     }
 
-    /// A returning player on level L (highest level L), with the daily hint already seen today.
+    /// A returning player's saved progress on level L (highest level L), the daily hint seen today, and more keys.
+    public static Dictionary<string, object> Progress(int level, params (string, object)[] more)
+    {
+        var d = new Dictionary<string, object> { { "playerlevel", level }, { "playerhighestlevel", level }, { "playerhints", 3 },
+            { "hintbuttonpressed", 1 }, { "dailyhint", DateTime.Today.ToShortDateString() } };
+        foreach (var (k, v) in more) d[k] = v;
+        return d;
+    }
+
     public static Play OnLevel(int level, int hints = 3, SystemLanguage language = SystemLanguage.English, bool debug = false)
-        => new Play(new Dictionary<string, object> {
-            { "playerlevel", level }, { "playerhighestlevel", level }, { "playerhints", hints },
-            { "hintbuttonpressed", 1 }, { "dailyhint", DateTime.Today.ToShortDateString() } }, language, debug);
+        => new Play(Progress(level, ("playerhints", hints)), language, debug);
 
     public Play Do(params string[] commands)
     {

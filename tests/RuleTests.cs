@@ -17,12 +17,7 @@ public class RuleTests : IDisposable
     }
 
     static Play Saved(int level, SystemLanguage language = SystemLanguage.English, params (string, object)[] extra)
-    {
-        var prefs = new Dictionary<string, object> { { "playerlevel", level }, { "playerhighestlevel", level }, { "playerhints", 3 },
-            { "hintbuttonpressed", 1 }, { "dailyhint", DateTime.Today.ToShortDateString() } };
-        foreach (var (k, v) in extra) prefs[k] = v;
-        return new Play(prefs, language);
-    }
+        => new Play(Play.Progress(level, extra), language);
 
     float Sum(Play p) => p.Find<LevelsScript>("LevelManager").currSumTotal;
 
