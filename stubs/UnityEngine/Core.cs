@@ -15,9 +15,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public override string ToString() => "(" + x + ", " + y + ")";
     }
 
@@ -121,8 +118,6 @@ namespace UnityEngine
             touchCount = queuedTouches >= 0 ? queuedTouches : 0;
             queuedTouches = -1;
         }
-
-        internal static void EndFrame() { }
     }
 
     public enum SystemLanguage

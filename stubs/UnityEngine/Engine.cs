@@ -90,7 +90,6 @@ namespace UnityEngine
             DG.Tweening.DOTween.Tick(Time.deltaTime);
             RunRoutines(true);
             LoadPendingScenes();
-            Input.EndFrame();
         }
 
         internal static List<MonoBehaviour> Behaviours()
@@ -185,8 +184,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {

@@ -83,7 +83,7 @@ namespace UnityEngine.SceneManagement
         public bool IsValid() => name != null;
     }
 
-    public class AsyncOperation { public bool isDone = true; }
+    public class AsyncOperation { }
 
     public static class SceneManager
     {

@@ -31,7 +31,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         internal readonly List<Component> components = new List<Component>();
         bool active = true;
-        bool awoken;
         public Transform transform { get; private set; }
 
         public GameObject(string name = "GameObject", bool ui = false)
@@ -41,7 +40,6 @@ namespace UnityEngine
             transform.gameObject = this;
             components.Add(transform);
             Engine.objects.Add(this);
-            if (!Engine.building) awoken = true;
         }
 
         public bool activeSelf => active;
@@ -66,7 +64,6 @@ namespace UnityEngine
                     if (!mb.awoken) { mb.awoken = true; Engine.Call(mb, "Awake"); }
                     if (mb.enabled) Engine.Call(mb, "OnEnable");
                 }
-            awoken = true;
             foreach (Transform child in transform.children.ToArray()) child.gameObject.Wake();
         }
 
