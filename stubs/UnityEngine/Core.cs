@@ -68,7 +68,7 @@ namespace UnityEngine
         static System.Random rng = new System.Random(0);
         internal static void Reset() => rng = new System.Random(0);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + (float)(rng.Next() / (double)(int.MaxValue - 1)) * (max - min);   // max included
     }
 
     public static class Time
