@@ -168,7 +168,7 @@ public static class GameHost
             List<string> lit = new List<string>();
             Image[] cells = Find<HighlightButton>("HighlightButton")?.childImages ?? new Image[0];
             for (int c = 0; c * 2 < cells.Length; c++)
-                if (cells[c * 2].color.a > 0.01f && GameObject.Find("HighlightButton") != null) lit.Add("button " + Scenes.Cells[c]);
+                if (cells[c * 2].color.a > 0.01f) lit.Add("button " + Scenes.Cells[c]);
             if (lit.Count > 0) sb.AppendLine("highlight: " + string.Join(", ", lit));
         }
 
