@@ -101,13 +101,13 @@ namespace UnityEngine
             return all;
         }
 
+        /// Loads what was asked for this frame, and what those scenes ask for as they load.
         internal static void LoadPendingScenes()
         {
-            if (pendingLoads.Count == 0) return;
-            var loads = pendingLoads.ToArray();
-            pendingLoads.Clear();
-            foreach (var load in loads)
+            while (pendingLoads.Count > 0)
             {
+                var load = pendingLoads[0];
+                pendingLoads.RemoveAt(0);
                 if (load.Value == LoadSceneMode.Single)
                 {
                     foreach (GameObject go in objects.ToArray()) go.MarkDestroyed();
