@@ -104,6 +104,8 @@ public class ManagerScript : MonoBehaviour
                 createDailyHintButton();
             }
 
+            startLevelTime = System.DateTime.Now;
+            iNumofRetries = 0;
             levelsMgr.GetComponent<LevelsScript>().loadHighestLevel();
         }
     }
@@ -343,6 +345,8 @@ public class ManagerScript : MonoBehaviour
     //simulate async loading so it always returns at least after delay
     void actualLevelToLoad()
     {
+        startLevelTime = System.DateTime.Now;
+        iNumofRetries = 0;
         clickyMgr.GetComponent<ClickyScript>().setMode(2);
 
         if (iLevelToLoad == 1)
