@@ -17,6 +17,21 @@ public static class GameHost
     /// The scene's isDebug boxes (ManagerScript, PlayerScript), ticked for a debug build.
     public static bool DebugBuild;
 
+    /// The game time each command runs on before the screen is printed (--step).
+    public static float StepSeconds = 1.5f;
+
+    /// What `send` takes: the calls the scenes' buttons and events make (the README's `send` table).
+    static readonly HashSet<string> Sendable = new HashSet<string> {
+        "SocialMgr rateMe", "SocialMgr rejectRateMe", "GameController yesToDailyHint", "GameController noToDailyHint",
+        "IAPManager buyHints", "IAPManager triggerIAPPanel", "UIManager triggerRateMePanel", "UIManager triggerDailyHintPanel",
+        "UIManager triggerGameCenter", "UIManager showPrevHints", "UIManager showNextHints", "UIManager updateHintsText",
+        "UIManager initMe", "UIManager resetTextToZero", "UIManager updateStartButtonText",
+        "AnimationController clickySpeak", "AnimationController clickyMoveSpeak", "AnimationController flashStartingNumber",
+        "AnimationController flashButtonAsHint", "FinaleManager ReloadGame", "Player hardReset",
+        "LevelManager sortThisList", "LevelManager trimStrings", "LevelManager LevelNumberPlusOne", "LevelManager convertOldHintsToNew",
+        "TextManager FillLanguage", "TextManager BringClickTextOver", "TextManager SaveToJSONFile",
+        "AnalyticsManager OnApplicationPause", "AnalyticsManager OnApplicationFocus" };
+
     /// Loads scene 0 as the phone does at launch, with the given PlayerPrefs file and phone language.
     public static void Start(string prefsPath, SystemLanguage language, Action<string> output)
     {
@@ -43,7 +58,7 @@ public static class GameHost
     {
         string[] w = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
         if (w.Length == 0) return null;
-        float seconds = 1.5f;
+        float seconds = StepSeconds;
         switch (w[0].ToLowerInvariant())
         {
             case "tap":
@@ -57,10 +72,12 @@ public static class GameHost
                 Press(int.Parse(w[1]), false);
                 break;
             case "send":
+                if (w.Length < 3 || !Sendable.Contains(w[1] + " " + w[2])) return "send takes only a scene's buttons and events (the README's send table)";
                 GameObject target = GameObject.Find(w[1]);
                 if (target == null) return "no active object named " + w[1];
                 string[] args = w.Skip(3).ToArray();
-                if (!SendWithArguments(target, w[2], args)) target.SendMessage(w[2], args.Length > 0 ? string.Join(" ", args) : null);
+                try { if (!SendWithArguments(target, w[2], args)) target.SendMessage(w[2], args.Length > 0 ? string.Join(" ", args) : null); }
+                catch (SystemException) { return "send " + w[1] + " " + w[2] + ": \"" + string.Join(" ", args) + "\" does not convert to what it takes"; }
                 break;
             case "key":
                 if (!Enum.TryParse(w[1], true, out KeyCode key)) return "unknown key " + w[1];
@@ -201,8 +218,8 @@ public static class GameHost
         if (finale != null && GameObject.Find("controlRoom") != null)
         {
             List<string> shown = new List<string>();
-            foreach (GameObject go in Engine.AllObjects)
-                if (go != finale && go.activeInHierarchy && Under(go, "FinaleManager") && go.transform.localScale.x > 0.01f)
+            foreach (GameObject go in Scenes.FinaleObjects)
+                if (go != finale && go.activeInHierarchy && go.transform.localScale.x > 0.01f)
                 {
                     string extra = go.GetComponent<Slider>() is Slider s ? " " + (int)(s.value * 100) + "%"
                         : go.GetComponent<Light>() is Light l ? " " + l.intensity.ToString("0.0", CultureInfo.InvariantCulture)

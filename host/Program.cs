@@ -1,6 +1,6 @@
 // The start: loads scene 0 as the phone does, then plays the commands typed on standard input.
 // Settings: --prefs FILE (PlayerPrefs), --language NAME (the phone's language), --verbose (Debug.Log),
-// --debug (the scene's isDebug boxes ticked: debug keys and all levels open).
+// --debug (the scene's isDebug boxes ticked: debug keys and all levels open), --step SECONDS (game time each command runs on).
 using System;
 using UnityEngine;
 
@@ -8,7 +8,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        string prefs = "playerprefs.json";
+        string prefs = "player.prefs";
         SystemLanguage language = SystemLanguage.English;
         for (int i = 0; i < args.Length; i++)
         {
@@ -16,6 +16,7 @@ public static class Program
             else if (args[i] == "--language") language = Enum.Parse<SystemLanguage>(args[++i], true);
             else if (args[i] == "--verbose") Engine.Verbose = true;
             else if (args[i] == "--debug") GameHost.DebugBuild = true;
+            else if (args[i] == "--step") GameHost.StepSeconds = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         GameHost.Start(prefs, language, Console.WriteLine);

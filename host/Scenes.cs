@@ -1,7 +1,9 @@
 // The engine's part of the game: the four scenes built in code as their scene files would hold them,
 // with the inspector data loaded from src/Data and blank placeholder art and sound named after their fields.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using TMPro;
@@ -11,6 +13,9 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public static string DataDir = Path.Combine(AppContext.BaseDirectory, "Data");
+
+    /// The finale scene's objects, wherever its script moves them.
+    public static List<GameObject> FinaleObjects = new List<GameObject>();
 
     public static void Register()
     {
@@ -313,6 +318,7 @@ public static class Scenes
     // ---- 3: FinaleScene ----
     static void BuildFinaleScene()
     {
+        int first = Engine.AllObjects.Count;
         GameObject root = Obj("FinaleManager", null, "FinaleManager");
         FinaleScript f = Add<FinaleScript>(root);
         string[] sounds = { "light hum", "whistle", "blackout", "broom sweep", "snapshot", "virus beep", "cough", "virus done" };
@@ -349,5 +355,6 @@ public static class Scenes
         Add<Canvas>(f.blackOut);
         f.blackFore = Img("blackFore", f.blackOut, 1f);
         f.blackFore.color = new Color(0, 0, 0, 1);
+        FinaleObjects = Engine.AllObjects.Skip(first).ToList();
     }
 }
