@@ -332,6 +332,7 @@ public class JobTests : IDisposable
     {
         Play p = Play.OnLevel(1);
         p.Do("tap 0", "tap 0", "wait 1", "tap 8", "tap 1", "tap 8");
+        Assert.Matches("Level=1,retries=0,secondsTaken=[0-9]\"", Engine.Log.Find(l => l.StartsWith("[analytics] Unity levelCompleted {\"Data\":\"Level=1")));
         Saw(p, "[analytics] Unity levelRestarted {\"level\":2}");
         p.Do("tap 0", "tap 1", "tap 0");
         Assert.Matches("Level=2,retries=1,secondsTaken=[0-9]\"", Engine.Log.Find(l => l.StartsWith("[analytics] Unity levelCompleted {\"Data\":\"Level=2")));
@@ -447,6 +448,11 @@ public class JobTests : IDisposable
         Assert.Equal(1, p.Pref("playerlevel"));
         p.Do("wait 3");
         Assert.Equal(2, p.Count("[sound] start game"));
+
+        p = new Play(Saved(p));
+        Assert.Equal("LEVEL: 15", p.Text("levelText"));
+        p.Do("tap 0");
+        Assert.Equal("24", p.Total);
     }
 
     [Fact]

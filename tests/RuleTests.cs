@@ -186,6 +186,15 @@ public class RuleTests : IDisposable
         Assert.False(p.Reported("[ads] banner removed"));
     }
 
+    [Fact]
+    public void LevelChosenInSettingsStartsWithNoRetries()
+    {
+        Play p = Play.OnLevel(3);
+        p.Do("tap 8", "tap 5", "tap 6", "tap 5", "tap 0", "tap 1", "tap 0");
+        Assert.True(p.Reported("[analytics] Unity levelRestarted {\"level\":3}"));
+        Assert.Contains("Level=2,retries=0,", Engine.Log.Find(l => l.StartsWith("[analytics] Unity levelCompleted")));
+    }
+
     [Theory]
     [InlineData(SystemLanguage.German, 0)] // not supported
     [InlineData(SystemLanguage.French, 1)] // English chosen
