@@ -62,14 +62,16 @@ public static class GameHost
         switch (w[0].ToLowerInvariant())
         {
             case "tap":
-                Press(int.Parse(w[1]), true);
+                if (w.Length < 2 || !int.TryParse(w[1], out int button)) return "tap takes a button number";
+                Press(button, true);
                 Engine.Step();
-                Press(int.Parse(w[1]), false);
+                Press(button, false);
                 break;
             case "hold":
-                Press(int.Parse(w[1]), true);
-                Engine.Run(float.Parse(w[2], CultureInfo.InvariantCulture));
-                Press(int.Parse(w[1]), false);
+                if (w.Length < 3 || !int.TryParse(w[1], out button) || !Number(w[2], out float held)) return "hold takes a button number and seconds";
+                Press(button, true);
+                Engine.Run(held);
+                Press(button, false);
                 break;
             case "send":
                 if (w.Length < 3 || !Sendable.Contains(w[1] + " " + w[2])) return "send takes only a scene's buttons and events (the README's send table)";
@@ -80,14 +82,17 @@ public static class GameHost
                 catch (SystemException) { return "send " + w[1] + " " + w[2] + ": \"" + string.Join(" ", args) + "\" does not convert to what it takes"; }
                 break;
             case "key":
+                if (w.Length < 2) return "key takes a key name";
                 if (!Enum.TryParse(w[1], true, out KeyCode key)) return "unknown key " + w[1];
                 Input.PressKey(key);
                 break;
             case "touches":
-                Input.Touch(int.Parse(w[1]));
+                if (w.Length < 2 || !int.TryParse(w[1], out int fingers)) return "touches takes a number of fingers";
+                Input.Touch(fingers);
                 break;
             case "tilt":
-                Input.acceleration = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), 0f, 0f);
+                if (w.Length < 2 || !Number(w[1], out float tilt)) return "tilt takes a number (acceleration x)";
+                Input.acceleration = new Vector3(tilt, 0f, 0f);
                 break;
             case "cover":
             case "uncover":
@@ -95,7 +100,7 @@ public static class GameHost
                     Engine.Guard(() => { if (w[0] == "cover") solar.OnPointerEnter(new PointerEventData(null)); else solar.OnPointerExit(new PointerEventData(null)); });
                 break;
             case "wait":
-                seconds = float.Parse(w[1], CultureInfo.InvariantCulture);
+                if (w.Length < 2 || !Number(w[1], out seconds)) return "wait takes seconds";
                 break;
             case "show":
                 seconds = 0f;
@@ -109,6 +114,8 @@ public static class GameHost
         if (seconds > 0f) Engine.Run(seconds);
         return null;
     }
+
+    static bool Number(string word, out float value) => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     /// What a scene event does with its arguments: the method that takes that many (the rest optional),
     /// objects given by name; else SendMessage with the words as one string.
