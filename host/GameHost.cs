@@ -97,7 +97,7 @@ public static class GameHost
             case "cover":
             case "uncover":
                 foreach (SolarScript solar in Components<SolarScript>())
-                    Engine.Guard(() => { if (w[0] == "cover") solar.OnPointerEnter(new PointerEventData(null)); else solar.OnPointerExit(new PointerEventData(null)); });
+                    Engine.Guard(() => { if (w[0].ToLowerInvariant() == "cover") solar.OnPointerEnter(new PointerEventData(null)); else solar.OnPointerExit(new PointerEventData(null)); });
                 break;
             case "wait":
                 if (w.Length < 2 || !Number(w[1], out seconds)) return "wait takes seconds";

@@ -370,7 +370,7 @@ public class LevelsScript : MonoBehaviour {
         animateMgr.GetComponent<AnimateScript>().showButton(gameMgr.GetComponent<ManagerScript>().allButtons[8]);
 
         Debug.Log("gamemgr=" + gameMgr + " animatemgr = " + animateMgr + " showhints=" + showHints + " currentlevel= " + currentLevel + " ilevel=" + iLevel);
-        if (showHints && currentLevel.stepsSequence!=string.Empty && iLevel > 4)//iLevel >5 level 5 has the 3xbtn with newHint shown
+        if (showHints && currentLevel != null && currentLevel.stepsSequence!=string.Empty && iLevel > 4)//iLevel >5 level 5 has the 3xbtn with newHint shown
         {
             if (gameMgr == null)
             {
@@ -408,12 +408,12 @@ public class LevelsScript : MonoBehaviour {
         int iIndex = int.Parse(allHints[hintIndex]);
 
         operatorType thisTempType = currentLevel.allOperations[iIndex].thisOperator;
-        int iValue = int.Parse(currentLevel.allOperations[iIndex].thisString);
+        int.TryParse(currentLevel.allOperations[iIndex].thisString, out int iValue);
 
         for (int i = 0; i < gameMgr.GetComponent<ManagerScript>().allButtons.Length; i++)
         {
             if (gameMgr.GetComponent<ManagerScript>().allButtons[i].GetComponent<ButtonScript>().myOperatorType == thisTempType
-                && int.Parse( gameMgr.GetComponent<ManagerScript>().allButtons[i].GetComponent<ButtonScript>().myValue)==iValue)
+                && (int.TryParse( gameMgr.GetComponent<ManagerScript>().allButtons[i].GetComponent<ButtonScript>().myValue, out int iButtonValue) ? iButtonValue : 0)==iValue)
             {
                 if (isSpecialOperator(thisTempType))
                 {
@@ -875,7 +875,7 @@ public class LevelsScript : MonoBehaviour {
                         }
                         else
                         {
-                            stringTotal += ((int.Parse(digits[i].ToString())) + iValue1).ToString();
+                            stringTotal += (((int.Parse(digits[i].ToString())) + iValue1) % 10).ToString();
                         }
                             
                         
@@ -909,7 +909,7 @@ public class LevelsScript : MonoBehaviour {
         char[] allChars = "abcdefghijklmnopqrstuvwxyz".ToUpper().ToCharArray();
         char[] followingChars = strTotal.ToCharArray();
 
-        if (iTotal < 10)
+        if (iTotal > 0 && iTotal < 10)
         {
             for (int i = 0; i < followingChars.Length; i++)
             {
@@ -919,7 +919,7 @@ public class LevelsScript : MonoBehaviour {
 
         }
 
-        if (iTotal > 10 && iTotal < 27)
+        if (iTotal >= 10 && iTotal < 27)
         {
             strTotal = allChars[int.Parse(strTotal) - 1].ToString();
         }
@@ -1312,8 +1312,8 @@ public class LevelsScript : MonoBehaviour {
             {
                 int thisNumber = int.Parse(stepNumberPart[k]);
                 operatorType thisOperator = allLevels[i].allOperations[thisNumber].thisOperator;
-                int thisValue = int.Parse(allLevels[i].allOperations[thisNumber].thisString);
-                int anotherValue = int.Parse(allLevels[i].allOperations[thisNumber].anotherString);
+                int.TryParse(allLevels[i].allOperations[thisNumber].thisString, out int thisValue);
+                int.TryParse(allLevels[i].allOperations[thisNumber].anotherString, out int anotherValue);
 
                 if (isSpecialOperator(thisOperator))
                 {

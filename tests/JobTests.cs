@@ -489,6 +489,8 @@ public class JobTests : IDisposable
         Assert.Equal("0", p.Total);
         p.Do("send AnimationController clickyMoveSpeak HELLO_THERE", "wait 2");
         Assert.True(seen.IndexOf("ELLO T") < seen.IndexOf(" THERE") && seen.Contains("ELLO T"));
+        p.Do("send AnimationController clickyMoveSpeak HI", "wait 1");
+        Assert.Equal("0", p.Total);
         p.Do("send UIManager updateStartButtonText GO");
         Assert.Equal("GO", p.Text("startButtonText"));
 

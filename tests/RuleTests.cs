@@ -85,6 +85,15 @@ public class RuleTests : IDisposable
     }
 
     [Theory]
+    [InlineData(10, "J")] // the tenth letter
+    [InlineData(0, "0")]  // no letter for 0: left as it is
+    public void ConvertToLettersShowsTheTotalsLetter(float start, string shown)
+    {
+        Play p = At(13, start).Do("tap 3");
+        Assert.Equal(shown, p.Total);
+    }
+
+    [Theory]
     [InlineData(4, 99999, "999993", "999994")] // six characters: still a number
     [InlineData(4, -99999, "ERROR", "ERROR")]  // seven with the minus: ERROR
     [InlineData(3, 5, "2.5", "ERROR")]         // a fraction: the next tap shows ERROR

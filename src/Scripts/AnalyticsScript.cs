@@ -97,7 +97,7 @@ public class AnalyticsScript : MonoBehaviour {
         }
     }
 
-    int convertDateTimeToSeconds(DateTime dateTimeToConvert)
+    long convertDateTimeToSeconds(DateTime dateTimeToConvert)
     {
         int iMinute = 60;
         int iHour = 60 * iMinute;
@@ -105,7 +105,7 @@ public class AnalyticsScript : MonoBehaviour {
 
         double iYear = 365 * iDay;
 
-        int math_here = (int)(dateTimeToConvert.Year * iYear) + (dateTimeToConvert.DayOfYear * iDay) + (dateTimeToConvert.Hour * iHour) + (dateTimeToConvert.Minute * iMinute) + dateTimeToConvert.Second;
+        long math_here = (long)(dateTimeToConvert.Year * iYear) + (dateTimeToConvert.DayOfYear * iDay) + (dateTimeToConvert.Hour * iHour) + (dateTimeToConvert.Minute * iMinute) + dateTimeToConvert.Second;
         return math_here;
     }
 
@@ -233,7 +233,10 @@ public class AnalyticsScript : MonoBehaviour {
 
     public void OnApplicationPause ( bool pause )
     {
-        reportTimePlayed();
+        if (pause)
+        {
+            reportTimePlayed();
+        }
 
         if (pause == false)
         {

@@ -208,7 +208,7 @@ public class AnimateScript : MonoBehaviour
 
         string strText = string.Empty;
         int prevI = 0;
-        for(int i=0;i<5;i++)
+        for(int i=0;i<5 && i<chText.Length;i++)
         {
             if (chText[i] == '_')
             {

@@ -239,6 +239,7 @@ public class ClickyScript : MonoBehaviour
         if (tempSpeech.myFace != null)
         {
             myFace.GetComponent<Image>().sprite = tempSpeech.myFace;
+            prevFace = tempSpeech.myFace;
         }
 
     }
