@@ -30,15 +30,9 @@ public class AnalyticsScript : MonoBehaviour {
             FB.ActivateApp();
         }
 
-        string sAdv = string.Empty;
-        string sKey = string.Empty;
-
-        sAdv = tune_android_advertiser_id;
-        sKey = tune_android_conversion_key;
-
-        if (sAdv != string.Empty)
+        if (tune_android_advertiser_id != string.Empty)
         {
-            TuneSDK.Tune.Init(sAdv, sKey);
+            TuneSDK.Tune.Init(tune_android_advertiser_id, tune_android_conversion_key);
         }
         
 
@@ -105,8 +99,7 @@ public class AnalyticsScript : MonoBehaviour {
 
         double iYear = 365 * iDay;
 
-        long math_here = (long)(dateTimeToConvert.Year * iYear) + (dateTimeToConvert.DayOfYear * iDay) + (dateTimeToConvert.Hour * iHour) + (dateTimeToConvert.Minute * iMinute) + dateTimeToConvert.Second;
-        return math_here;
+        return (long)(dateTimeToConvert.Year * iYear) + (dateTimeToConvert.DayOfYear * iDay) + (dateTimeToConvert.Hour * iHour) + (dateTimeToConvert.Minute * iMinute) + dateTimeToConvert.Second;
     }
 
     public void rateMe(Boolean bOpen)

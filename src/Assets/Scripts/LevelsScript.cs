@@ -169,11 +169,7 @@ public class LevelsScript : MonoBehaviour {
 
 	public int highestAvailLevel()
 	{
-		int iHighest = 0;
-
-		iHighest = allLevels [allLevels.Length-1].levelID ;
-
-		return iHighest;
+		return allLevels [allLevels.Length-1].levelID ;
 	}
 
 	public void generateLevel(int iLevel, bool bLatest=true, bool resetText = true) //bLatest if true, generates playerMgr.currLevel
@@ -1072,9 +1068,7 @@ public class LevelsScript : MonoBehaviour {
         int remainderDigit = portalDigits[1] - 1 ; 
 
         char[] thisNum = (int.Parse(digits[portalDigits[0]].ToString()) + int.Parse(digits[portalDigits[1]].ToString())).ToString().ToCharArray();
-        char[] newDigits = new char[digits.Length - 1];
-
-        newDigits = DeletePortalChar(digits, portalDigits[0]);
+        char[] newDigits = DeletePortalChar(digits, portalDigits[0]);
 
 
         if (thisNum.Length > 1)
@@ -1100,7 +1094,6 @@ public class LevelsScript : MonoBehaviour {
 
             if (remainderDigit==0 && thisNum.Length > 1)
             {
-                digits = new char[digits.Length];
                 digits = newDigits;
 
                 newDigits = new char[newDigits.Length + 1];

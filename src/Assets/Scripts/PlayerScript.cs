@@ -191,12 +191,7 @@ public class PlayerScript : MonoBehaviour {
 
 	public string getDefaultDate()
 	{
-		DateTime newDateTime = new DateTime ();
-		newDateTime = DateTime.Today.Subtract(TimeSpan.FromDays(1));
-
-		string sDateString = newDateTime.ToShortDateString ();
-
-		return sDateString;
+		return DateTime.Today.Subtract(TimeSpan.FromDays(1)).ToShortDateString ();
 	}
 
   public string getTodayDate()

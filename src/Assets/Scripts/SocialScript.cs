@@ -64,11 +64,7 @@ public class SocialScript : MonoBehaviour {
 
     public void rateMe()
     {
-        string url = string.Empty;
-        url = android_ratemeurl;
-
-
-        Application.OpenURL(url);
+        Application.OpenURL(android_ratemeurl);
 
         analyticsMgr.GetComponent<AnalyticsScript>().rateMe(true);
 

@@ -122,16 +122,11 @@ public class UIScript : MonoBehaviour
     {
         float myWidth;
         float myHeight;
-        float newWidth;
-        float newHeight;
 
         myWidth = (buttonsPanel.GetComponent<RectTransform>().rect.width-30f) / 3f;
         myHeight = (buttonsPanel.GetComponent<RectTransform>().rect.height) / 3f;
-
-        newWidth = myWidth;
-        newHeight = myHeight;
        
-        buttonsPanel.GetComponent<GridLayoutGroup>().cellSize = new Vector2(newWidth, newHeight);
+        buttonsPanel.GetComponent<GridLayoutGroup>().cellSize = new Vector2(myWidth, myHeight);
 
         triggerRateMePanel(true);
         triggerDailyHintPanel(true);
