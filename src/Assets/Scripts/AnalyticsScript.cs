@@ -23,7 +23,7 @@ public class AnalyticsScript : MonoBehaviour {
     {
         if (!FB.IsInitialized)
         {
-            FB.Init(new InitDelegate(FBInitCallback), new HideUnityDelegate(FBOnHideUnity));
+            FB.Init(FBInitCallback, FBOnHideUnity);
         }
         else
         {
