@@ -396,7 +396,7 @@ public class ManagerScript : MonoBehaviour
             if (iLevelNum != playerMgr.GetComponent<PlayerScript>().currLevel || (iLevelNum == playerMgr.GetComponent<PlayerScript>().currLevel &&  currGameState == gameState.levelended))
             {
                 //hide all ui
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < allButtons.Length; i++)
                 {
                     if (i == 7 || i == 5)
                         continue;
@@ -485,7 +485,7 @@ public class ManagerScript : MonoBehaviour
         allButtons[0].GetComponent<ButtonScript>().myDisplayText.characterSpacing = -7f;
         allButtons[2].GetComponent<ButtonScript>().myDisplayText.characterSpacing = -7f;
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < allButtons.Length; i++)
         {
             if (i == 7 || i == 5)
                 continue;
