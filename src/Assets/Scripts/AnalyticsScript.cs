@@ -210,11 +210,11 @@ public class AnalyticsScript : MonoBehaviour {
             FB.LogAppEvent("fb_mobile_purchase", parameters: fbLevelData);
         }
 
-        TuneSDK.TuneEvent eventNoParameters = new TuneSDK.TuneEvent("purchase");
+        TuneSDK.TuneEvent purchaseEvent = new TuneSDK.TuneEvent("purchase");
         TuneSDK.TuneItem[] items = { new TuneSDK.TuneItem("iap_hints") { unitPrice = priceOfHints, quantity = numOfHints } };
-        eventNoParameters.eventItems = items;
-        eventNoParameters.level = playerMgr.GetComponent<PlayerScript>().currLevel;
-        TuneSDK.Tune.MeasureEvent(eventNoParameters);
+        purchaseEvent.eventItems = items;
+        purchaseEvent.level = playerMgr.GetComponent<PlayerScript>().currLevel;
+        TuneSDK.Tune.MeasureEvent(purchaseEvent);
     }
 
 

@@ -237,11 +237,11 @@ public class AnimateScript : MonoBehaviour
             }
             else
             {
-                char[] chGuy = strText.ToCharArray();
+                char[] chShown = strText.ToCharArray();
                 strText = string.Empty;
-                for (int j=1;j<chGuy.Length;j++)
+                for (int j=1;j<chShown.Length;j++)
                 {
-                    strText +=  chGuy[j];
+                    strText +=  chShown[j];
                 }
                 if (chText[i] == '_')
                 {
@@ -276,14 +276,14 @@ public class AnimateScript : MonoBehaviour
 
     public void showNextLevelButton()
     {
-        GameObject this_guy = gameMgr.GetComponent<ManagerScript>().allButtons[8];
+        GameObject nextLevelButton = gameMgr.GetComponent<ManagerScript>().allButtons[8];
         Sequence thisSequence = DOTween.Sequence();
-        thisSequence.Append(this_guy.GetComponent<ButtonScript>().topImage.GetComponent<RectTransform>().DOLocalMoveY(this_guy.GetComponent<ButtonScript>().defaultTopImageY - this_guy.GetComponent<ButtonScript>().depressValue, 0.5f).SetEase(Ease.OutExpo))
-            .Append(this_guy.GetComponent<ButtonScript>().myDisplayText.DOText("OK", 0)).Join(this_guy.GetComponent<ButtonScript>().topImage.GetComponent<Image>().DOColor(this_guy.GetComponent<ButtonScript>().winButtonColor, 0))
-            .Join(this_guy.GetComponent<Image>().DOColor(this_guy.GetComponent<ButtonScript>().winDarkerColor, 0)).Append(this_guy.GetComponent<ButtonScript>().topImage.GetComponent<RectTransform>().DOLocalMoveY(this_guy.GetComponent<ButtonScript>().defaultTopImageY, 0.5f).SetEase(Ease.OutExpo));
+        thisSequence.Append(nextLevelButton.GetComponent<ButtonScript>().topImage.GetComponent<RectTransform>().DOLocalMoveY(nextLevelButton.GetComponent<ButtonScript>().defaultTopImageY - nextLevelButton.GetComponent<ButtonScript>().depressValue, 0.5f).SetEase(Ease.OutExpo))
+            .Append(nextLevelButton.GetComponent<ButtonScript>().myDisplayText.DOText("OK", 0)).Join(nextLevelButton.GetComponent<ButtonScript>().topImage.GetComponent<Image>().DOColor(nextLevelButton.GetComponent<ButtonScript>().winButtonColor, 0))
+            .Join(nextLevelButton.GetComponent<Image>().DOColor(nextLevelButton.GetComponent<ButtonScript>().winDarkerColor, 0)).Append(nextLevelButton.GetComponent<ButtonScript>().topImage.GetComponent<RectTransform>().DOLocalMoveY(nextLevelButton.GetComponent<ButtonScript>().defaultTopImageY, 0.5f).SetEase(Ease.OutExpo));
         if( clickyMgr.GetComponent<ClickyScript>().checkLevelExists() == true)
         {
-            this_guy.GetComponent<ButtonScript>().initMeAsGoToClicky();
+            nextLevelButton.GetComponent<ButtonScript>().initMeAsGoToClicky();
             clickyMgr.GetComponent<ClickyScript>().myLevelSpeechIndex = 0;
             clickyMgr.GetComponent<ClickyScript>().bShownNewButton = false;
         }

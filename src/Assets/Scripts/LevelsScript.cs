@@ -139,30 +139,30 @@ public class LevelsScript : MonoBehaviour {
 
 	public bool isSpecialOperator(LevelsScript.operatorType thisType)
 	{
-		bool bBool = false;
+		bool bSpecial = false;
 		
 		if (thisType == operatorType.Square || thisType == operatorType.Inverse || thisType == operatorType.Cube || thisType == operatorType.Backspace ||
 				thisType == operatorType.Reverse || thisType == operatorType.Convert ||  thisType == operatorType.Sum ||  thisType == operatorType.ShiftRight ||
                             thisType == operatorType.ShiftLeft || thisType == operatorType.Mirror || thisType == operatorType.Memory || thisType == operatorType.InvertBase
                             || thisType == operatorType.ButtonEffect || thisType == operatorType.ConvertToLetters || thisType == operatorType.ForLoop)
 		{
-			bBool = true;
+			bSpecial = true;
 		}
 
-		return bBool;
+		return bSpecial;
 	}
 
     public bool isNumberedOperator(LevelsScript.operatorType thisType)
     {
-        bool bBool = false;
+        bool bNumbered = false;
 
         if (thisType == operatorType.Add || thisType == operatorType.Subtract || thisType == operatorType.Multiply || thisType == operatorType.Divide ||
                         thisType == operatorType.Append)
         {
-            bBool = true;
+            bNumbered = true;
         }
 
-        return bBool;
+        return bNumbered;
     }
 
 

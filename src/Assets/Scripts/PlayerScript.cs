@@ -151,18 +151,18 @@ public class PlayerScript : MonoBehaviour {
             { PlayerPrefs.SetInt("playerhighestlevel", 193); }
         }
 
-        int safetHighestAvailLevel = 0;
+        int safeHighestAvailLevel = 0;
 
         if(levelMgr != null)
-        { safetHighestAvailLevel = levelMgr.GetComponent<LevelsScript>().highestAvailLevel(); }
+        { safeHighestAvailLevel = levelMgr.GetComponent<LevelsScript>().highestAvailLevel(); }
         else
-        { safetHighestAvailLevel = 199; }
+        { safeHighestAvailLevel = 199; }
         
 
-        if (highestLevel > safetHighestAvailLevel)
-        { highestLevel = safetHighestAvailLevel; PlayerPrefs.SetInt("playerhighestlevel", highestLevel); }
-        if (currLevel > safetHighestAvailLevel)
-        { currLevel = safetHighestAvailLevel; PlayerPrefs.SetInt("playerlevel", currLevel); }
+        if (highestLevel > safeHighestAvailLevel)
+        { highestLevel = safeHighestAvailLevel; PlayerPrefs.SetInt("playerhighestlevel", highestLevel); }
+        if (currLevel > safeHighestAvailLevel)
+        { currLevel = safeHighestAvailLevel; PlayerPrefs.SetInt("playerlevel", currLevel); }
 
         if (currLevel == 0)
         {
