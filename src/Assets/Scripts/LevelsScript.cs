@@ -640,8 +640,7 @@ public class LevelsScript : MonoBehaviour {
         }
  
         //for operators that don't need a value attached
-        float originalTotal = iTotal;
-        string stringTotal = originalTotal.ToString();
+        string stringTotal = iTotal.ToString();
 
         char[] digits = stringTotal.ToCharArray();
 

@@ -63,8 +63,7 @@ public class LocalizeScript : MonoBehaviour
 
 	void Awake() 
 	{
-		SystemLanguage sl = Application.systemLanguage;
-		setupMyLocale (sl);
+		setupMyLocale (Application.systemLanguage);
 	}
 
     // Use this for initialization
